@@ -736,12 +736,12 @@ namespace DradaVia.VisualAssist
         {
             static QIContentReflection()
             {
-                Type type_IToolTipProvider = typeof(Microsoft.VisualStudio.Text.Adornments.IToolTipProvider);
-                // The adornment type names are built from IToolTipProvider's namespace, with its
-                // trailing dot. For example, "Microsoft.VisualStudio.Text.Adornments." plus
-                // "ContainerElement".
-                string asmName = GetNamespacePrefix(type_IToolTipProvider);
-                Assembly asm = type_IToolTipProvider.Assembly;
+                Type type_IViewElementFactoryService = typeof(Microsoft.VisualStudio.Text.Adornments.IViewElementFactoryService);
+                // The adornment type names are built from IViewElementFactoryService's namespace,
+                // with its trailing dot. For example, "Microsoft.VisualStudio.Text.Adornments."
+                // plus "ContainerElement".
+                string asmName = GetNamespacePrefix(type_IViewElementFactoryService);
+                Assembly asm = type_IViewElementFactoryService.Assembly;
 
                 viewFactoryType = asm.GetType(asmName + "IViewElementFactoryService");
                 if (viewFactoryType != null)
@@ -1586,9 +1586,9 @@ namespace DradaVia.VisualAssist
                 filter.excludedPrefix = LocalizedStrings("QuickInfo_MacroExpandsTo").First();
                 filter.excludedTexts = new List<string>(LocalizedStrings("QuickInfo_DocumentationSearch", "QuickInfo_OnlineSearch"));
                 filter.excludedTextsTrimmed = new List<string>(LocalizedStrings("AdditionalOverloadPlural", "AdditionalOverloadSingular"));
-                // A string is itself IEnumerable, so a bare string is walked character by
-                // character here. Each character is counted as a separate element.
-                if (state.element is IEnumerable)
+                // A string is itself IEnumerable, but it is counted as one element, not character
+                // by character.
+                if (state.element is IEnumerable && !(state.element is string))
                 {
                     foreach (var child in (state.element as IEnumerable))
                     {
@@ -1986,8 +1986,7 @@ namespace DradaVia.VisualAssist
         /// Each part yielded by GetElementInfoParts adds one to the count unless a skip rule
         /// applies first. The skips are declarations, hyperlinks, images, thematic breaks, the bold
         /// macro label and the overload text. A string or text buffer part adds its filtered line
-        /// count and then also gets the unconditional increment below, so such a part adds one more
-        /// than its passing lines.
+        /// count instead.
         /// </summary>
         private static void CountCommentLines(ref ElementCountState state, ref LineCountFilter filter)
         {
@@ -2007,10 +2006,8 @@ namespace DradaVia.VisualAssist
                     continue;
                 else if (element.IsString || element.IsTextBuffer)
                     state.count += CountCommentFallback(element.Text, ref filter);
-                // This runs for every part that reached the final else-if chain, including string
-                // and buffer parts that were already counted line by line. For example, a string
-                // part with two passing lines adds 3 in total.
-                state.count++;
+                else
+                    state.count++;
             }
         }
 

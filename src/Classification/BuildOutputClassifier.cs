@@ -3,11 +3,27 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Text;
 using Microsoft.VisualStudio.Text.Classification;
 using Microsoft.VisualStudio.Text.Tagging;
+using Microsoft.VisualStudio.Utilities;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using DradaVia.VisualAssist.Interop;
 
 namespace DradaVia.VisualAssist.Classification {
+    /// <summary>
+    /// Gives each buffer of the output window's build pane one BuildOutputClassifier.
+    /// </summary>
+    [Export(typeof(IClassifierProvider))]
+    [ContentType("BuildOutput")]
+    internal sealed class BuildOutputClassifierProvider : IClassifierProvider {
+        [Import]
+        internal IClassificationTypeRegistryService classificationRegistry = null;
+
+        public IClassifier GetClassifier(ITextBuffer buffer) {
+            return buffer.Properties.GetOrCreateSingletonProperty(() => new BuildOutputClassifier(classificationRegistry));
+        }
+    }
+
     /// <summary>
     /// Colours build header lines in the output pane, choosing a dark-background variant when the
     /// Plain Text background is near black.

@@ -9,6 +9,7 @@ namespace DradaVia.VisualAssist.Classification
     vs11Light,
     vs11Blue,
     vs11Dark,
+    vs14Light,
   }
 
   /// <summary>

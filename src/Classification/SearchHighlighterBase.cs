@@ -17,7 +17,7 @@ namespace DradaVia.VisualAssist.Classification
    /// around the visible lines. Refreshes are debounced through a 100 ms timer, and all
    /// subscriptions are released when the view closes.
    /// </summary>
-   internal abstract class SearchHighlighterBase : cn<MarkerTag>
+   internal abstract class SearchHighlighterBase : IntersectingTagger<MarkerTag>
     {
 
         private DispatcherTimer refreshTimer;
@@ -153,7 +153,7 @@ namespace DradaVia.VisualAssist.Classification
             FindData findData = new FindData(this.searchText, visibleSnapshot);
             findData.FindOptions = this.findOptions;
 
-            using (base.h())
+            using (base.Update())
             {
                 try
                 {
@@ -162,7 +162,7 @@ namespace DradaVia.VisualAssist.Classification
 
                     // The predicate is true for tags that end before the retained range, start
                     // after it, or overlap the visible text.
-                    this.s(delegate(TrackingTagSpan<MarkerTag> tagSpan)
+                    this.RemoveTagSpans(delegate(TrackingTagSpan<MarkerTag> tagSpan)
                     {
                         SnapshotSpan tagSnapshotSpan = tagSpan.Span.GetSpan(targetSnapshot);
                         return (tagSnapshotSpan.End.Position < visibleStart.Value.Position)
@@ -194,7 +194,7 @@ namespace DradaVia.VisualAssist.Classification
                                 try
                                 {
                                     ITrackingSpan trackingSpan = this.textBuffer.CurrentSnapshot.CreateTrackingSpan(span, SpanTrackingMode.EdgeExclusive);
-                                    this.q(trackingSpan, new MarkerTag(this.classificationType, 9, -1));
+                                    this.CreateTagSpan(trackingSpan, new MarkerTag(this.classificationType, 9, -1));
                                 }
                                 catch (Exception e)
                                 {
@@ -270,7 +270,7 @@ namespace DradaVia.VisualAssist.Classification
         {
             this.highlightedSpan = new SnapshotSpan();
 
-            this.s(delegate
+            this.RemoveTagSpans(delegate
             {
                 return true;
             });
@@ -287,7 +287,7 @@ namespace DradaVia.VisualAssist.Classification
             // edit, so a burst of typing causes a single refresh.
             this.refreshTimer.Stop();
 
-            using (base.h())
+            using (base.Update())
             {
                 foreach (ITextChange change in e.Changes)
                 {
@@ -297,7 +297,7 @@ namespace DradaVia.VisualAssist.Classification
                     // at or after the tag's start, starts before its end, and ends after its
                     // start. For example, an insertion at 12 into a tag spanning 10 to 15 matches,
                     // but an insertion at 15 does not.
-                    this.s(delegate(TrackingTagSpan<MarkerTag> tagSpan)
+                    this.RemoveTagSpans(delegate(TrackingTagSpan<MarkerTag> tagSpan)
                     {
                         SnapshotSpan toBePurgedSpan = tagSpan.Span.GetSpan(snapshot);
                         return ((span.Start >= toBePurgedSpan.Start.Position) && (span.Start < toBePurgedSpan.End.Position) && (span.End > toBePurgedSpan.Start.Position));

@@ -292,6 +292,42 @@ namespace DradaVia.VisualAssist.Classification
             return new UpdateScope(this);
         }
 
+        /// <summary>
+        /// The number of tag spans held.
+        /// </summary>
+        public int g()
+        {
+            lock (_lockable)
+            {
+                return _tagSpans.Count;
+            }
+        }
+
+        /// <summary>
+        /// Keeps at most maxCount tag spans, dropping the oldest; TagsChanged covers what is
+        /// dropped.
+        /// </summary>
+        public void t(int maxCount)
+        {
+            this.BeginUpdate();
+
+            try
+            {
+                lock (this._lockable)
+                {
+                    int excess = this._tagSpans.Count - maxCount;
+                    for (int i = 0; i < excess; ++i)
+                        this.UpdateExtent(this._tagSpans[i].Span.GetSpan(this._buffer.CurrentSnapshot));
+                    if (excess > 0)
+                        this._tagSpans.RemoveRange(0, excess);
+                }
+            }
+            finally
+            {
+                this.EndUpdate();
+            }
+        }
+
         #region UpdateScope Class
 
         private class UpdateScope : IDisposable

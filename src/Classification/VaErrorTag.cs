@@ -166,9 +166,8 @@ namespace DradaVia.VisualAssist.Classification
                 }
             }
 
-            // The marker must end strictly before the end of the snapshot, so a marker ending
-            // exactly at the last character is not tagged.
-            if (mSourceBuffer.CurrentSnapshot.Length > (pos + addedMarkerArgs.Length))  // Sanity Check
+            // The marker must end within the snapshot; one ending exactly at its end is tagged.
+            if (mSourceBuffer.CurrentSnapshot.Length >= (pos + addedMarkerArgs.Length))  // Sanity Check
             {
                 try
                 {
@@ -197,6 +196,41 @@ namespace DradaVia.VisualAssist.Classification
         }
 
         #endregion
+    }
+
+
+    /// <summary>
+    /// A squiggle for one marker of the native core; the error type is one of the names that
+    /// VaErrorTypes exports.
+    /// </summary>
+    internal class VaErrorTag : ErrorTag
+    {
+        internal VaErrorTag(string errorType, int markerId, object toolTipContent)
+            : base(errorType, toolTipContent)
+        {
+            MarkerId = markerId;
+        }
+
+        internal int MarkerId { get; private set; }
+    }
+
+    internal sealed class VaSyntaxErrorTag : VaErrorTag
+    {
+        internal VaSyntaxErrorTag(int markerId)
+            : base("VA Syntax Error", markerId, null)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The misspelled word is the tag's tooltip content.
+    /// </summary>
+    internal sealed class VaSpellingErrorTag : VaErrorTag
+    {
+        internal VaSpellingErrorTag(int markerId, string word)
+            : base("VA Spelling Error", markerId, word)
+        {
+        }
     }
 
 

@@ -22,6 +22,22 @@ namespace DradaVia.VisualAssist.Classification
         public MarkerTag(IClassificationType type, int startIndex, int endIndex) : base(type, startIndex, endIndex)
         {
         }
+
+        /// <summary>
+        /// The marker id, held as the range end.
+        /// </summary>
+        public int a()
+        {
+            return GetRangeEnd();
+        }
+
+        /// <summary>
+        /// The marker kind, held as the range start.
+        /// </summary>
+        public int b()
+        {
+            return GetRangeStart();
+        }
     }
 
     /// <summary>

@@ -33,4 +33,8 @@ namespace DradaVia.VisualAssist.SolutionWorkspace
     /// </summary>
     public bool            _failed;
   }
+
+  public class ProjectSource
+  {
+  }
 }

@@ -11,8 +11,6 @@ using Microsoft.VisualStudio.Text.Editor;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.Utilities;
 
-using VAX.Interop;
-
 namespace DradaVia.VisualAssist.WTCompletion
 {
   /// <summary>
