@@ -58,6 +58,11 @@ namespace VaMef.Example
       return container.GetExportedValue<T>();
     }
 
+    public IEnumerable<T> Exports<T>()
+    {
+      return container.GetExportedValues<T>();
+    }
+
     /// <summary>
     /// Opens the text as the file filePath in a document view, with the content type of the file's
     /// extension, and asks every IViewTaggerProvider for a tagger.
@@ -67,7 +72,7 @@ namespace VaMef.Example
       Buffer = new StubTextBuffer(StubContentType.ForExtension(Path.GetExtension(filePath)), text);
       Export<ITextDocumentFactoryService>().CreateTextDocument(Buffer, filePath);
       View = new StubTextView(Buffer, PredefinedTextViewRoles.PrimaryDocument, PredefinedTextViewRoles.Document, PredefinedTextViewRoles.Editable, PredefinedTextViewRoles.Interactive);
-      foreach (IViewTaggerProvider provider in container.GetExportedValues<IViewTaggerProvider>())
+      foreach (IViewTaggerProvider provider in Exports<IViewTaggerProvider>())
       {
         ITagger<ITag> tagger = provider.CreateTagger<ITag>(View, Buffer);
         if (tagger != null)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.TextManager.Interop;
 using DradaVia.VisualAssist.Interop;
@@ -39,7 +38,7 @@ namespace DradaVia.VisualAssist
         {
             if (string.IsNullOrEmpty(path))
                 return false;
-            return string.Equals(Path.GetFileName(path), "va_stdafx.h", StringComparison.OrdinalIgnoreCase);
+            return string.Equals(path.Substring(path.LastIndexOfAny(new[] { '\\', '/' }) + 1), "va_stdafx.h", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
