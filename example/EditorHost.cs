@@ -5,7 +5,6 @@ using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Threading;
 using DradaVia.VisualAssist;
 using DradaVia.VisualAssist.Classification;
