@@ -179,9 +179,7 @@ namespace DradaVia.VisualAssist.Classification
     internal static ClassificationTypeDefinition NamespaceTooltipType = null;
 
     /// <summary>
-    /// The _11l group mirrors the _tt group, except that macro and enum share the single name
-    /// vax_type_macro_enum_tt_11l. A lookup that assumes a separate vax_type_macro_tt_11l will find
-    /// nothing.
+    /// The _11l group mirrors the _tt group.
     /// </summary>
     [Export(typeof(ClassificationTypeDefinition))]
     [Name( "vax_type_class_tt_11l" )]
@@ -192,8 +190,8 @@ namespace DradaVia.VisualAssist.Classification
     internal static ClassificationTypeDefinition VarTooltip11LType = null;
 
     [Export(typeof(ClassificationTypeDefinition))]
-    [Name("vax_type_macro_enum_tt_11l")]
-    internal static ClassificationTypeDefinition MacroEnumTooltip11LType = null;
+    [Name("vax_type_macro_tt_11l")]
+    internal static ClassificationTypeDefinition MacroTooltip11LType = null;
 
     [Export(typeof(ClassificationTypeDefinition))]
     [Name("vax_type_method_tt_11l")]
@@ -208,8 +206,8 @@ namespace DradaVia.VisualAssist.Classification
     internal static ClassificationTypeDefinition NamespaceTooltip11LType = null;
 
     /// <summary>
-    /// The _11d group has a separate macro type, unlike _11l, and adds the keyword, number,
-    /// operator, string, text and comment types below.
+    /// The _11d group mirrors the _tt group and adds the keyword, number, operator, string, text
+    /// and comment types below.
     /// </summary>
     [Export(typeof(ClassificationTypeDefinition))]
     [Name( "vax_type_class_tt_11d" )]

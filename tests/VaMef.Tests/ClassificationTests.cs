@@ -49,6 +49,7 @@ namespace VaMef.Tests
       Assert.Equal("vax_type_var_tt", resolve(VAColors.C_Var, ClassificationContext.FindResults, VsVerTheme.vs10));
       Assert.Equal("vax_type_var_tt_11l", resolve(VAColors.C_Variable, ClassificationContext.QuickInfo, VsVerTheme.vs14Light));
       Assert.Equal("vax_type_namespace_tt_11d", resolve(VAColors.C_Namespace, ClassificationContext.ParamInfo, VsVerTheme.vs11Dark));
+      Assert.Equal("vax_type_macro_tt_11l", resolve(VAColors.C_Macro, ClassificationContext.QuickInfo, VsVerTheme.vs11Light));
       Assert.Null(resolve(VAColors.C_Undefined, ClassificationContext.QuickInfo, VsVerTheme.vs10));
     }
   }
