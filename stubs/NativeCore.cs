@@ -1,6 +1,7 @@
 // Stand-in for the extension's native core (not in this repository). It answers the questions that
 // VaManagedService puts to the native side: symbol colours from a table of names, which files to
-// colour or attach to by their extension, which build output lines are headers, and the log.
+// colour or attach to (code files, by the content type of their extension), which build output
+// lines are headers, and the log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,11 +13,6 @@ namespace VaMef.Stubs
 {
   public sealed class StubNativeCore : IVaNativeCore
   {
-    private static readonly HashSet<string> codeExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-    {
-      ".c", ".cc", ".cpp", ".cxx", ".h", ".hh", ".hpp", ".hxx", ".inl", ".cs", ".js", ".htm", ".html", ".asp", ".aspx", ".css",
-    };
-
     private readonly Dictionary<string, int> symbolColors = new Dictionary<string, int>(StringComparer.Ordinal);
 
     /// <summary>
@@ -112,7 +108,7 @@ namespace VaMef.Stubs
 
     private static bool IsCodeFile(string filePath)
     {
-      return codeExtensions.Contains(Path.GetExtension(filePath ?? ""));
+      return StubContentType.ForExtension(Path.GetExtension(filePath ?? "")).IsOfType("code");
     }
   }
 }
