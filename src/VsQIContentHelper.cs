@@ -832,14 +832,11 @@ namespace DradaVia.VisualAssist
             }
             internal static object CreateThematicBreakReflected()
             {
-                // If the host has no ThematicBreakElement type, a plain text element holding a
-                // newline is used as the break instead.
+                // If the host has no ThematicBreakElement type, the adornment of a plain text
+                // element holding a newline is used as the break instead.
                 if (thematicBreakType != null)
                     return Activator.CreateInstance(thematicBreakType);
-                // This returns the wrapper and not the adornment object. UnwrapReflected only
-                // unwraps one level through ThematicBreakElement.ReflectedObject, so the caller
-                // receives a ClassifiedTextElement wrapper.
-                return ClassifiedTextElement.CreatePlainTextElement2(Environment.NewLine);
+                return ClassifiedTextElement.CreatePlainTextElement2(Environment.NewLine).ReflectedObject;
             }
             internal static object CreateContainerReflected(ContainerElementStyle style, IEnumerable<object> elements)
             {
@@ -1938,9 +1935,8 @@ namespace DradaVia.VisualAssist
                 {
                     if (run != null)
                     {
-                        // The info is built over the run wrapper object, not the host run. Its
-                        // TypeFlags will be None because the wrapper is not an adornment type.
-                        var info = new ElementInfo(parent, run, run.Style.ToString(), run.Text, run.ClassificationTypeName, run.NavigationAction != null);
+                        // The info is built over the host run, so its TypeFlags are TextRun.
+                        var info = new ElementInfo(parent, run.ReflectedObject, run.Style.ToString(), run.Text, run.ClassificationTypeName, run.NavigationAction != null);
                         if (info.MatchesTypeFlags(typeFlags))
                             yield return info;
                     }

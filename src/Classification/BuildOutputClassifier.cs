@@ -125,12 +125,11 @@ namespace DradaVia.VisualAssist.Classification {
                     cachedEnvColor = envColor;
                 } catch (Exception) {
                 }
-            }
 
-            // The timestamp is refreshed on every call, including cache hits and failed lookups,
-            // so the cached value stays in use as long as calls keep arriving within 5000 ms of
-            // each other.
-            cachedEnvColorTickCount = Environment.TickCount;
+                // The timestamp is set on each lookup, failed ones included, not on cache hits,
+                // so the cached value is asked for again at most 5000 ms after it was read.
+                cachedEnvColorTickCount = Environment.TickCount;
+            }
 
             if (envColor.HasValue == false || IsBgColourBlack(envColor.Value) == false) {
                 return classification; // Not black, don't need the work around

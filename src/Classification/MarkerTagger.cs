@@ -124,11 +124,10 @@ internal sealed class MarkerTagger
 				// measured in that snapshot's positions. The current snapshot would give shifted
 				// offsets.
 				SnapshotSpan tagSpan = s.Span.GetSpan( filter.BeforeSnapshot );
-				// A tag is dropped only when the edit starts inside it, over [start, end), and
+				// A tag is dropped when the edit overlaps it: it starts before the tag's end and
 				// reaches past its start. For a tag over 10..15, a typed character at 12 removes
-				// it. An edit starting at 15 does not, and neither does one running from 8 to 14,
-				// because it starts before the tag.
-				if ( filter.OldSpan.Start >= tagSpan.Start.Position && filter.OldSpan.Start < tagSpan.End.Position && filter.OldSpan.End > tagSpan.Start.Position )
+				// it, and so does an edit running from 8 to 14. An edit starting at 15 does not.
+				if ( filter.OldSpan.Start < tagSpan.End.Position && filter.OldSpan.End > tagSpan.Start.Position )
 				{
 					return true;
 				}

@@ -294,13 +294,12 @@ namespace DradaVia.VisualAssist.Classification
                     Span span = change.OldSpan;
                     ITextSnapshot snapshot = e.Before;
                     // The predicate is true for a tag in the old snapshot when the change starts
-                    // at or after the tag's start, starts before its end, and ends after its
-                    // start. For example, an insertion at 12 into a tag spanning 10 to 15 matches,
-                    // but an insertion at 15 does not.
+                    // before its end and ends after its start. For example, an insertion at 12
+                    // into a tag spanning 10 to 15 matches, but an insertion at 15 does not.
                     this.RemoveTagSpans(delegate(TrackingTagSpan<MarkerTag> tagSpan)
                     {
                         SnapshotSpan toBePurgedSpan = tagSpan.Span.GetSpan(snapshot);
-                        return ((span.Start >= toBePurgedSpan.Start.Position) && (span.Start < toBePurgedSpan.End.Position) && (span.End > toBePurgedSpan.Start.Position));
+                        return ((span.Start < toBePurgedSpan.End.Position) && (span.End > toBePurgedSpan.Start.Position));
                     });
                 }
             }

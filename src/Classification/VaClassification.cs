@@ -384,9 +384,8 @@ namespace DradaVia.VisualAssist.Classification
             {
                 var ss = tag_span.Span.GetSpan(entire.Snapshot);
 
-                // Each tag is yielded at most once: the first requested span that contains it or
-                // overlaps it wins, so a tag crossing two requested spans is clipped to the first
-                // only.
+                // A tag inside one requested span is yielded whole; a tag crossing requested
+                // spans is yielded once for each of them, clipped to it.
                 foreach (var span in spans)
                 {                    
                     if (span.Contains(ss))
@@ -399,7 +398,6 @@ namespace DradaVia.VisualAssist.Classification
                     if (intersection != null)
                     {
                         yield return new TagSpan<T>(intersection.Value, tag_span.Tag);
-                        break;
                     }
                 }
             }

@@ -96,11 +96,10 @@ namespace DradaVia.VisualAssist.Classification
                    {
                        var trackedSpan = tagTracker.Span.GetSpan(snapshot);
 
-                       // A tag is removed only when an edit starts inside it, e.g. a tag over
-                       // 10..15 is cleared by an edit starting at 12 but kept for one starting at
-                       // 15 or at 8.
-                       var result = changedSpan.Start >= trackedSpan.Start &&
-                           changedSpan.Start < trackedSpan.End &&
+                       // A tag is removed when an edit overlaps it, e.g. a tag over 10..15 is
+                       // cleared by an edit at 12 or one over 8..12, but kept for one starting at
+                       // 15 or ending at 10.
+                       var result = changedSpan.Start < trackedSpan.End &&
                            changedSpan.End > trackedSpan.Start;
 
                        return result;
