@@ -114,9 +114,9 @@ internal sealed class MarkerTagger
 			filter.BeforeSnapshot = args.Before;
 			RemoveTagSpans( ( s ) => {
 				MarkerTag tag = s.Tag;
-				// Tags whose b() is 9 or 10 are never removed by edits. They stay until the
+				// Find-result and hashtag tags are never removed by edits. They stay until the
 				// service removes them.
-				if ( tag.b() == 9 || tag.b() == 10 )
+				if ( tag.b() == (int)MarkerKind.FindResult || tag.b() == (int)MarkerKind.Hashtag )
 				{
 					return false;
 				}
@@ -266,7 +266,7 @@ internal sealed class MarkerTagger
 		}
 
 		// These kinds are accepted on purpose but never get a tag.
-		case MarkerKind.Ignored:
+		case MarkerKind.SyntaxError:
 		case MarkerKind.IgnoredSecond:
 		case MarkerKind.IgnoredThird:
 			break;

@@ -194,7 +194,7 @@ namespace DradaVia.VisualAssist.Classification
                                 try
                                 {
                                     ITrackingSpan trackingSpan = this.textBuffer.CurrentSnapshot.CreateTrackingSpan(span, SpanTrackingMode.EdgeExclusive);
-                                    this.CreateTagSpan(trackingSpan, new MarkerTag(this.classificationType, 9, -1));
+                                    this.CreateTagSpan(trackingSpan, new MarkerTag(this.classificationType, (int)MarkerKind.FindResult, -1));
                                 }
                                 catch (Exception e)
                                 {

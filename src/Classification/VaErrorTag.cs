@@ -138,10 +138,10 @@ namespace DradaVia.VisualAssist.Classification
                 return;
 
 
-            // Only syntax-error (Ignored) and spelling markers become tags; every other kind is
+            // Only syntax-error and spelling markers become tags; every other kind is
             // dropped.
             MarkerKind markerType = (MarkerKind)addedMarkerArgs.MarkerType;
-            if (markerType != MarkerKind.Ignored && markerType != MarkerKind.Underline_Spell)
+            if (markerType != MarkerKind.SyntaxError && markerType != MarkerKind.Underline_Spell)
             {
                 return;
             }
@@ -174,7 +174,7 @@ namespace DradaVia.VisualAssist.Classification
                     // Edge-exclusive tracking keeps text typed right at either end out of the tag.
                     ITrackingSpan trackingSpan = mSourceBuffer.CurrentSnapshot.CreateTrackingSpan(span, SpanTrackingMode.EdgeExclusive);
 
-                    if (MarkerKind.Ignored == markerType)
+                    if (MarkerKind.SyntaxError == markerType)
                     {
                         this.CreateTagSpan(trackingSpan, new VaSyntaxErrorTag(addedMarkerArgs.MarkerId));
                     }

@@ -14,7 +14,7 @@ namespace VaMef.Tests
     public void SyntaxAndSpellingMarkersBecomeSquigglesThatTypingRemoves()
     {
       var host = Editor.Open("a.cpp", Code);
-      host.Marker(MarkerKind.Ignored, 1, 4, 4, 1);
+      host.Marker(MarkerKind.SyntaxError, 1, 4, 4, 1);
       host.Marker(MarkerKind.Underline_Spell, 3, 2, 6, 2);
       Assert.Equal(new[] { "VA Syntax Error 1:5 4 \"main\"", "VA Spelling Error 3:3 6 \"retrun\"" }, host.Tags("ErrorTagger"));
 
@@ -26,7 +26,7 @@ namespace VaMef.Tests
     public void TagsCarryTheirErrorTypeAndMisspelledWordAndGoByMarkerId()
     {
       var host = Editor.Open("a.cpp", Code);
-      host.Marker(MarkerKind.Ignored, 1, 4, 4, 7);
+      host.Marker(MarkerKind.SyntaxError, 1, 4, 4, 7);
       host.Marker(MarkerKind.Underline_Spell, -1, 15, 6, 8);
       host.Marker(MarkerKind.Underline_Spell, 4, 0, 1, 9);
       host.Marker(MarkerKind.BraceError, 2, 0, 1, 10);
@@ -41,7 +41,7 @@ namespace VaMef.Tests
       Assert.Equal("retrun", tags[1].ToolTipContent);
       Assert.Equal("}", tags[2].ToolTipContent);
 
-      host.Unmarker(MarkerKind.Ignored, -1);
+      host.Unmarker(MarkerKind.SyntaxError, -1);
       Assert.Equal(3, host.Tags("ErrorTagger").Count);
       host.Unmarker(MarkerKind.Underline_Spell, 8);
       Assert.Equal(new[] { "VA Syntax Error 1:5 4 \"main\"", "VA Spelling Error 4:1 1 \"}\"" }, host.Tags("ErrorTagger"));

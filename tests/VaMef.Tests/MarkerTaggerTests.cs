@@ -30,7 +30,7 @@ namespace VaMef.Tests
       host.Marker(MarkerKind.Hashtag, 4, 0, 1, 2);
       host.Marker(MarkerKind.BraceError, -1, 24, 3, 3);
       host.Marker(MarkerKind.BraceError, 9, 0, 1, 4);
-      host.Marker(MarkerKind.Ignored, 1, 0, 3, 5);
+      host.Marker(MarkerKind.SyntaxError, 1, 0, 3, 5);
       host.Marker(MarkerKind.BraceError, 1, 0, 3, 6, new StubVsTextView());
       Assert.Equal(new[] { "vax_type_find_ref_modified 3:3 4 \"call\"", "vax_type_hashtag 4:1 1 \"}\"" }, host.Tags("MarkerTagger"));
     }
