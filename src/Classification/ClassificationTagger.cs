@@ -356,7 +356,7 @@ namespace DradaVia.VisualAssist.Classification
                 case VAColors.C_Variable:
                   yield return new TagSpan<SpanClassificationTag>(identifier_span, this.bold_tag);
                   break;
-                case VAColors.C_FunctionDecl:
+                case VAColors.C_Function:
                   yield return new TagSpan<SpanClassificationTag>(identifier_span, this.method_tag);
                   break;
                 case VAColors.C_EnumMember:

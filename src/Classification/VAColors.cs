@@ -2,9 +2,7 @@ namespace DradaVia.VisualAssist.Classification
 {
   /// <summary>
   /// Colour ids the native core reports. A colour code holds the offset from C_First in its low 5
-  /// bits, so there are at most 32 of them. C_Var, C_Type and C_Function are read by
-  /// ResolveClassificationType under the names that ClassificationTagger reads as C_Variable,
-  /// C_Class and C_FunctionDecl.
+  /// bits, so there are at most 32 of them.
   /// </summary>
   public enum VAColors
   {
@@ -16,14 +14,11 @@ namespace DradaVia.VisualAssist.Classification
     C_Operator,
     C_String,
     C_Comment,
-    C_Var,
-    C_Type,
+    C_Variable,
+    C_Class,
     C_Function,
     C_Macro,
     C_EnumMember,
     C_Namespace,
-    C_Variable = C_Var,
-    C_Class = C_Type,
-    C_FunctionDecl = C_Function,
   }
 }

@@ -317,8 +317,8 @@ namespace DradaVia.VisualAssist.Classification {
                 case VAColors.C_String: szColor = "string"; break;
                 case VAColors.C_Text: szColor = "text"; break;
                 case VAColors.C_Comment: szColor = "comment"; break;
-                case VAColors.C_Var: allow_bold_or_italic = false; szColor = "vax_type_var"; break;
-                case VAColors.C_Type: allow_bold_or_italic = false; szColor = "vax_type_class"; break;
+                case VAColors.C_Variable: allow_bold_or_italic = false; szColor = "vax_type_var"; break;
+                case VAColors.C_Class: allow_bold_or_italic = false; szColor = "vax_type_class"; break;
                 case VAColors.C_Function: allow_bold_or_italic = false; szColor = "vax_type_method"; break;
                 case VAColors.C_Macro: allow_bold_or_italic = false; szColor = "vax_type_macro"; break;
                 case VAColors.C_EnumMember: allow_bold_or_italic = false; szColor = "vax_type_enum_member"; break;

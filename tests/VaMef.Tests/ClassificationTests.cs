@@ -43,10 +43,10 @@ namespace VaMef.Tests
         new VAMEF_ColorAttribute(color - VAColors.C_First).ResolveClassificationType(registry, context, theme)?.Classification;
 
       Assert.Null(resolve(VAColors.C_Keyword, ClassificationContext.Editor, VsVerTheme.vs11Light));
-      Assert.Equal("vax_type_var", resolve(VAColors.C_Var, ClassificationContext.Editor, VsVerTheme.vs11Dark));
+      Assert.Equal("vax_type_var", resolve(VAColors.C_Variable, ClassificationContext.Editor, VsVerTheme.vs11Dark));
       Assert.Equal("keyword", resolve(VAColors.C_Keyword, ClassificationContext.ParamInfo, VsVerTheme.vs11Light));
       Assert.Equal("keyword_tt_11d", resolve(VAColors.C_Keyword, ClassificationContext.QuickInfo, VsVerTheme.vs11Dark));
-      Assert.Equal("vax_type_var_tt", resolve(VAColors.C_Var, ClassificationContext.FindResults, VsVerTheme.vs10));
+      Assert.Equal("vax_type_var_tt", resolve(VAColors.C_Variable, ClassificationContext.FindResults, VsVerTheme.vs10));
       Assert.Equal("vax_type_var_tt_11l", resolve(VAColors.C_Variable, ClassificationContext.QuickInfo, VsVerTheme.vs14Light));
       Assert.Equal("vax_type_namespace_tt_11d", resolve(VAColors.C_Namespace, ClassificationContext.ParamInfo, VsVerTheme.vs11Dark));
       Assert.Equal("vax_type_macro_tt_11l", resolve(VAColors.C_Macro, ClassificationContext.QuickInfo, VsVerTheme.vs11Light));
