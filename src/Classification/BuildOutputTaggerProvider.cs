@@ -65,17 +65,18 @@ namespace DradaVia.VisualAssist.Classification {
                     }
 
                     if (colourise == 1 || (colourise == 3 && buffer != null && VaUtils.IsCodeBuffer(buffer.ContentType) == true)) {
-                        int colorType = 0;
+                        int maxBufferLength = 0;
                         // Inside .htm or .asp files, CSS buffers get no tagger and JavaScript
-                        // buffers get colour type 30720; a match at index 0 is not counted.
+                        // buffers are tagged up to 30720 characters; a match at index 0 is not
+                        // counted.
                         if (document.FilePath.IndexOf(".htm", StringComparison.InvariantCultureIgnoreCase) > 0 || document.FilePath.IndexOf(".asp", StringComparison.InvariantCultureIgnoreCase) > 0) {
                             if (buffer.ContentType.TypeName.Equals("CSS", StringComparison.InvariantCultureIgnoreCase) == true)
                                 return null;
                             else if (buffer.ContentType.TypeName.Equals("javascript", StringComparison.InvariantCultureIgnoreCase) == true)
-                                colorType = 30720;
+                                maxBufferLength = 30720;
                         }
 
-                        tagger = new ClassificationTagger(buffer, classificationRegistry, editorAdaptersFactory, colorType);
+                        tagger = new ClassificationTagger(buffer, classificationRegistry, editorAdaptersFactory, maxBufferLength);
                         // Stored before the aggregator factory is set, so later calls for this
                         // buffer find and reuse this same instance.
                         buffer.Properties.AddProperty(typeof(ClassificationTagger), tagger);

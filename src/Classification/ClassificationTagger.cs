@@ -21,7 +21,7 @@ namespace DradaVia.VisualAssist.Classification
     /// All tags are built once with range -1..-1, so the range fields carry no position; the
     /// snapshot span of each TagSpan is what places them.
     /// </summary>
-    private SpanClassificationTag bold_tag;
+    private SpanClassificationTag variable_tag;
     private SpanClassificationTag class_tag;
     private SpanClassificationTag keyword_tag;
     private SpanClassificationTag method_tag;
@@ -39,10 +39,10 @@ namespace DradaVia.VisualAssist.Classification
     private ITagAggregator<IClassificationTag> aggregator;
     private ITextBuffer text_buffer;
     private IVsTextBuffer vs_text_buffer;
-    private int handle_check;
+    private int max_buffer_length;
     private bool is_scanning;
     private bool is_csharp;
-    private WeakReference weak_reclassification_service;
+    private WeakReference weak_registry;
     private bool is_suspended;
     private int ref_count;
 
@@ -59,11 +59,11 @@ namespace DradaVia.VisualAssist.Classification
     }
 
     /// <summary>Constructor.</summary>
-    public ClassificationTagger(ITextBuffer text_buffer, IClassificationTypeRegistryService registry, IVsEditorAdaptersFactoryService adapter_factory, int handle_check)
+    public ClassificationTagger(ITextBuffer text_buffer, IClassificationTypeRegistryService registry, IVsEditorAdaptersFactoryService adapter_factory, int max_buffer_length)
     {
       ThreadHelper.ThrowIfNotOnUIThread(".ctor");
 
-      this.bold_tag = new SpanClassificationTag(registry.GetClassificationType("vax_type_var"), -1, -1);
+      this.variable_tag = new SpanClassificationTag(registry.GetClassificationType("vax_type_var"), -1, -1);
       this.class_tag = new SpanClassificationTag(registry.GetClassificationType("vax_type_class"), -1, -1);
       this.keyword_tag = new SpanClassificationTag(registry.GetClassificationType("keyword"), -1, -1);
       this.method_tag = new SpanClassificationTag(registry.GetClassificationType("vax_type_method"), -1, -1);
@@ -76,14 +76,14 @@ namespace DradaVia.VisualAssist.Classification
       this.text_buffer = text_buffer;
       this.text_buffer.ContentTypeChanged += TextBuffer_ContentTypeChanged;
       this.vs_text_buffer = adapter_factory.GetBufferAdapter(text_buffer);
-      this.handle_check = handle_check;
+      this.max_buffer_length = max_buffer_length;
       this.is_csharp = CodeFileFilter.p(this.vs_text_buffer);
 
       SetReferenceCount(0);
 
       VaManagedService.Get().Settings.OnSettingsChanged += Settings_OnSettingsChanged;
       VaManagedService.Get().OnReclassify += VaManagedService_OnReclassify;
-      this.weak_reclassification_service = new WeakReference(registry);
+      this.weak_registry = new WeakReference(registry);
     }
 
     public bool GetIsSuspended()
@@ -131,9 +131,9 @@ namespace DradaVia.VisualAssist.Classification
 
       ITextSnapshot snapshot = spans[0].Snapshot;
 
-      // A positive handle_check is a size limit in characters; zero or negative turns the limit
-      // off. For example, with 500000 a buffer of 500001 characters gets no tags.
-      if (this.handle_check > 0 && snapshot.Length > this.handle_check)
+      // A positive max_buffer_length is a size limit in characters; zero or negative turns the
+      // limit off. For example, with 500000 a buffer of 500001 characters gets no tags.
+      if (this.max_buffer_length > 0 && snapshot.Length > this.max_buffer_length)
         yield break;
 
       // Don't re-enter!
@@ -238,7 +238,7 @@ namespace DradaVia.VisualAssist.Classification
             }
 
             // Classify the identifier. Relative position to the line in which the space occurs.
-            VAMEF_ColorAttribute color = new VAMEF_ColorAttribute(this.vs_text_buffer, line_text_with_breaks, relative_position, 0, 1);
+            VAMEF_ColorAttribute color = new VAMEF_ColorAttribute(this.vs_text_buffer, line_text_with_breaks, relative_position, 0, (int)ClassificationContext.Editor);
 
             // Bold and italic are emitted as separate tags in addition to any colour tag, so one
             // identifier can receive up to three tags.
@@ -354,7 +354,7 @@ namespace DradaVia.VisualAssist.Classification
                   yield return new TagSpan<SpanClassificationTag>(identifier_span, this.macro_tag);
                   break;
                 case VAColors.C_Variable:
-                  yield return new TagSpan<SpanClassificationTag>(identifier_span, this.bold_tag);
+                  yield return new TagSpan<SpanClassificationTag>(identifier_span, this.variable_tag);
                   break;
                 case VAColors.C_Function:
                   yield return new TagSpan<SpanClassificationTag>(identifier_span, this.method_tag);
@@ -400,7 +400,7 @@ namespace DradaVia.VisualAssist.Classification
     /// </summary>
     private void Dispose(bool disposing)
     {
-      this.bold_tag = null;
+      this.variable_tag = null;
       this.class_tag = null;
       this.keyword_tag = null;
       this.method_tag = null;
@@ -542,7 +542,7 @@ namespace DradaVia.VisualAssist.Classification
       {
         // The registry is held weakly; if it has been collected the old italic tag and category
         // stay in place and a later settings change can try again.
-        var registry = this.weak_reclassification_service.Target as IClassificationTypeRegistryService;
+        var registry = this.weak_registry.Target as IClassificationTypeRegistryService;
         if (registry != null)
         {
           this.type_italic_category = italic_category;
