@@ -160,7 +160,7 @@ namespace DradaVia.VisualAssist
         /// </summary>
         internal static object UnwrapReflected<T>(T value)
         {
-            var reflected = (object)value as IReflected;
+            var reflected = value as IReflected;
             if (reflected != null)
                 return reflected.ReflectedObject;
             return value;

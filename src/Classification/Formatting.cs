@@ -99,8 +99,7 @@ namespace DradaVia.VisualAssist.Classification
         internal MethodTooltipAltFormat()
         {
             DisplayName = "VA Method (tooltip 11l)";
-            // The doubled assignment sets ForegroundColor once; both sides receive the same value.
-            ForegroundColor = ForegroundColor = Color.FromRgb(0x88, 0x00, 0x00);
+            ForegroundColor = Color.FromRgb(0x88, 0x00, 0x00);
         }
     }
 
@@ -120,7 +119,7 @@ namespace DradaVia.VisualAssist.Classification
         internal MethodTooltipOrangeFormat()
         {
             DisplayName = "VA Method (tooltip 11d)";
-            ForegroundColor = ForegroundColor = Color.FromRgb(0xff, 0x80, 0x00);
+            ForegroundColor = Color.FromRgb(0xff, 0x80, 0x00);
         }
     }
 

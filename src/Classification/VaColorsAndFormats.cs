@@ -286,7 +286,7 @@ namespace DradaVia.VisualAssist.Classification {
                 // The low 5 bits select an offset from C_First, so at most 32 colors; e.g.
                 // nCustomColor 0x20003 gives C_First + 3 with the Bold2 bit set, while bits 5 to
                 // 15 are ignored here.
-                return (VAColors)((int)VAColors.C_First + ((int)nCustomColor & ((1 << 5) - 1)));
+                return (VAColors)((int)VAColors.C_First + (nCustomColor & ((1 << 5) - 1)));
             }
         }
 
