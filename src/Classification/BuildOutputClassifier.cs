@@ -38,8 +38,6 @@ namespace DradaVia.VisualAssist.Classification {
 
         private bool vsipLogTextEdit;
 
-        private EventHandler<ClassificationChangedEventArgs> classificationChanged;
-
         internal BuildOutputClassifier(IClassificationTypeRegistryService registry) {
             classification = registry.GetClassificationType("vax_type_build_output");
             classificationAlt = registry.GetClassificationType("vax_type_build_output_alt");
@@ -79,10 +77,8 @@ namespace DradaVia.VisualAssist.Classification {
             bool ret = service.ColourBuildOutputLine(lineSpan.GetText(), ref start, ref end, ref bBuildHeaderLine);
 
             if (ret == true) {
-                IClassificationType useClass = null;
                 if (bBuildHeaderLine == true) {
-                    if (useClass == null)
-                        useClass = GetCurrentClassification();
+                    IClassificationType useClass = GetCurrentClassification();
 
                     // Offsets are relative to the line, so they are shifted by the line start to
                     // get snapshot positions.
@@ -149,29 +145,7 @@ namespace DradaVia.VisualAssist.Classification {
 
         // COMPAT_2010
 #pragma warning disable 1691, 67
-        public event EventHandler<ClassificationChangedEventArgs> ClassificationChanged {
-            // Lock-free add: the combine step is retried until no other thread has replaced the
-            // delegate in between.
-            add {
-                EventHandler<ClassificationChangedEventArgs> handler = classificationChanged;
-                EventHandler<ClassificationChangedEventArgs> handler2;
-                do {
-                    handler2 = handler;
-                    EventHandler<ClassificationChangedEventArgs> handler3 = (EventHandler<ClassificationChangedEventArgs>)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref classificationChanged, handler3, handler2);
-                } while (handler != handler2);
-            }
-            // Same compare-and-swap retry loop as add, but using Delegate.Remove.
-            remove {
-                EventHandler<ClassificationChangedEventArgs> handler = classificationChanged;
-                EventHandler<ClassificationChangedEventArgs> handler2;
-                do {
-                    handler2 = handler;
-                    EventHandler<ClassificationChangedEventArgs> handler3 = (EventHandler<ClassificationChangedEventArgs>)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref classificationChanged, handler3, handler2);
-                } while (handler != handler2);
-            }
-        }
+        public event EventHandler<ClassificationChangedEventArgs> ClassificationChanged;
 #pragma warning restore
     }
 }
