@@ -232,11 +232,11 @@ namespace DradaVia.VisualAssist
         }
         internal static object CreateHyperlink(string text, string tooltip, Action navigationAction)
         {
-            return UnwrapReflected(ClassifiedTextElement.CreateHyperlinkElement2(text, tooltip, navigationAction));
+            return UnwrapReflected(ClassifiedTextElement.CreateHyperlink(text, tooltip, navigationAction));
         }
         internal static object CreatePlainText(string text)
         {
-            return UnwrapReflected(ClassifiedTextElement.CreatePlainTextElement2(text));
+            return UnwrapReflected(ClassifiedTextElement.CreatePlainText(text));
         }
         internal static object CreateImage(ImageId imageId)
         {
@@ -464,13 +464,13 @@ namespace DradaVia.VisualAssist
                 }
             }
 
-            public static ClassifiedTextElement CreateHyperlinkElement2(string text, string tooltip, Action navigationAction)
+            public static ClassifiedTextElement CreateHyperlink(string text, string tooltip, Action navigationAction)
             {
                 // A hyperlink is a single plain "text" run carrying the action. IsHyperlinkRun
                 // relies on this classification.
                 return new ClassifiedTextElement(new ClassifiedTextRun[] { new ClassifiedTextRun("text", text, navigationAction, tooltip, ClassifiedTextRunStyle.Plain) });
             }
-            public static ClassifiedTextElement CreatePlainTextElement2(string text)
+            public static ClassifiedTextElement CreatePlainText(string text)
             {
                 return new ClassifiedTextElement(new ClassifiedTextRun[] { new ClassifiedTextRun("text", text, ClassifiedTextRunStyle.Plain) });
             }
@@ -836,16 +836,16 @@ namespace DradaVia.VisualAssist
                 // element holding a newline is used as the break instead.
                 if (thematicBreakType != null)
                     return Activator.CreateInstance(thematicBreakType);
-                return ClassifiedTextElement.CreatePlainTextElement2(Environment.NewLine).ReflectedObject;
+                return ClassifiedTextElement.CreatePlainText(Environment.NewLine).ReflectedObject;
             }
             internal static object CreateContainerReflected(ContainerElementStyle style, IEnumerable<object> elements)
             {
                 // This needs containerStyleMethod, with no check on isReflectionAvailable. Without
                 // it a NullReferenceException is raised.
-                var ReturnType = containerStyleMethod.ReturnType;
+                var returnType = containerStyleMethod.ReturnType;
                 // The local flags enum is converted by numeric value into the host's enum type.
                 // The two enums must keep the same numbering.
-                var o_style = Enum.ToObject(ReturnType, style);
+                var o_style = Enum.ToObject(returnType, style);
                 return Activator.CreateInstance(containerElementType, new object[] { o_style, elements });
             }
             internal static object CreateImageFromParts(Guid guid, int id)
@@ -1091,10 +1091,10 @@ namespace DradaVia.VisualAssist
 
                 // The plain text is computed lazily on first access to Text. It is taken from the
                 // element as it is at that moment.
-                _name = new Lazy<string>(() => ToPlainText(element, true, true));
+                _text = new Lazy<string>(() => ToPlainText(element, true, true));
                 _typeFlags = new Lazy<ElementTypes>(() => GetTypeFlags());
             }
-            public ElementInfo(ElementInfo parentInfo, Func<string> getName, object element)
+            public ElementInfo(ElementInfo parentInfo, Func<string> getText, object element)
             {
                 Parent = parentInfo;
                 Style = "";
@@ -1103,10 +1103,10 @@ namespace DradaVia.VisualAssist
                 HasAction = false;
                 Object = element;
 
-                _name = new Lazy<string>(getName);
+                _text = new Lazy<string>(getText);
                 _typeFlags = new Lazy<ElementTypes>(() => GetTypeFlags());
             }
-            public ElementInfo(ElementInfo parentInfo, string name, object element)
+            public ElementInfo(ElementInfo parentInfo, string text, object element)
             {
                 Parent = parentInfo;
                 Style = "";
@@ -1115,15 +1115,15 @@ namespace DradaVia.VisualAssist
                 HasAction = false;
                 Object = element;
 
-                _name = new Lazy<string>(() => name);
+                _text = new Lazy<string>(() => text);
                 _typeFlags = new Lazy<ElementTypes>(() => GetTypeFlags());
             }
 
             /// <summary>
-            /// The name is captured eagerly here, unlike the other constructors, so the run's text
+            /// The text is captured eagerly here, unlike the other constructors, so the run's text
             /// is read when the info is built.
             /// </summary>
-            public ElementInfo(ElementInfo parentInfo, object element, string style, string name, string classificationTypeName, bool hasAction)
+            public ElementInfo(ElementInfo parentInfo, object element, string style, string text, string classificationTypeName, bool hasAction)
             {
                 Parent = parentInfo;
                 Style = style;
@@ -1132,7 +1132,7 @@ namespace DradaVia.VisualAssist
                 HasAction = hasAction;
                 Object = element;
 
-                _name = new Lazy<string>(() => name);
+                _text = new Lazy<string>(() => text);
                 _typeFlags = new Lazy<ElementTypes>(() => GetTypeFlags());
             }
             
@@ -1279,9 +1279,8 @@ namespace DradaVia.VisualAssist
                 ContainerElement container;
                 if (TryGetContainerElement(out container))
                 {
-                    // Zero is ContainerElementStyle.Wrapped. Stacked or padded containers never
-                    // match.
-                    if (container.Style == 0) // Wrapped style
+                    // Stacked or padded containers never match.
+                    if (container.Style == ContainerElementStyle.Wrapped)
                     {
                         object child;
                         if (SingleOrNone<object>(container.Elements, out child))
@@ -1387,7 +1386,7 @@ namespace DradaVia.VisualAssist
             public bool IsTextBuffer { get { return Object is ITextBuffer; } }
             public bool HasAction { get; private set; }       // true when the run has a navigation action
             public string Style { get; private set; }         // ClassifiedTextRunStyle name
-            public string Text { get { return _name.Value; } }
+            public string Text { get { return _text.Value; } }
 
             public ElementTypes TypeFlags { get { return _typeFlags.Value; } }
 
@@ -1458,7 +1457,7 @@ namespace DradaVia.VisualAssist
             static internal bool IsHyperlinkRun(ClassifiedTextRun run)
             {
                 // The classification must be exactly "text", which is the classification that
-                // CreateHyperlinkElement2 assigns.
+                // CreateHyperlink assigns.
                 return run.NavigationAction != null && "text".Equals(run.ClassificationTypeName);
             }
 
@@ -1471,7 +1470,7 @@ namespace DradaVia.VisualAssist
                 public IEnumerable<string> patterns;
             }
 
-            private readonly Lazy<string> _name;
+            private readonly Lazy<string> _text;
             private readonly Lazy<ElementTypes> _typeFlags;
         }
 
@@ -1479,7 +1478,7 @@ namespace DradaVia.VisualAssist
 
         #region Text and Line Counting                                                  Methods
 
-        private static Type Image_Library_API = null;
+        private static Type _s_vcStringsType = null;
         private static readonly Dictionary<string, string> _s_stringsCache = new Dictionary<string, string>();
 
         private struct ElementCountState
@@ -1509,7 +1508,7 @@ namespace DradaVia.VisualAssist
             {
                 // If the search fails, the field stays null and the search is repeated on each
                 // later call.
-                if (Image_Library_API == null)
+                if (_s_vcStringsType == null)
                 {
                     try
                     {
@@ -1523,7 +1522,7 @@ namespace DradaVia.VisualAssist
                                 {
                                     if (type.Name.Equals("Strings"))
                                     {
-                                        Image_Library_API = type;
+                                        _s_vcStringsType = type;
                                         // The break only leaves the type loop. Later matching
                                         // assemblies could overwrite the type that was found.
                                         break;
@@ -1535,7 +1534,7 @@ namespace DradaVia.VisualAssist
                     catch { }
                 }
 
-                if (Image_Library_API != null)
+                if (_s_vcStringsType != null)
                 {
                     foreach (var name in names)
                     {
@@ -1544,7 +1543,7 @@ namespace DradaVia.VisualAssist
                         {
                             if (!_s_stringsCache.TryGetValue(name, out value))
                             {
-                                var info = Image_Library_API.GetProperty(name, BindingFlags.Static | BindingFlags.Public);
+                                var info = _s_vcStringsType.GetProperty(name, BindingFlags.Static | BindingFlags.Public);
                                 if (info != null && info.CanRead)
                                 {
                                     value = info.GetValue(null, null)?.ToString();
@@ -1615,12 +1614,12 @@ namespace DradaVia.VisualAssist
         /// </summary>
         internal static string ToPlainText(object element, bool useStyle = true, bool useText = true)
         {
-            var c = new StringBuilder();
+            var builder = new StringBuilder();
             foreach (var item in EnumerateText(element, useStyle, useText))
             {
-                c.Append(item);
+                builder.Append(item);
             }
-            return c.ToString();
+            return builder.ToString();
         }
         /// <summary>
         /// Strings, buffers, snapshots and lines yield their text directly. Other enumerables are
@@ -1672,10 +1671,10 @@ namespace DradaVia.VisualAssist
                                 if (IsThematicBreak(sourceValue))
                                     yield break;
 
-                                ClassifiedTextRun ClassifiedTextRun;
-                                if (TryGetClassifiedRun(sourceValue, out ClassifiedTextRun))
+                                ClassifiedTextRun run;
+                                if (TryGetClassifiedRun(sourceValue, out run))
                                 {
-                                    yield return ClassifiedTextRun.Text;
+                                    yield return run.Text;
                                     yield break;
                                 }
                                 ClassifiedTextElement classifiedTextElement;
@@ -1730,10 +1729,10 @@ namespace DradaVia.VisualAssist
                     }
                     if (useText)
                     {
-                        PropertyInfo _text = elementType.GetProperty("Text");
-                        if (_text != null)
+                        PropertyInfo textProperty = elementType.GetProperty("Text");
+                        if (textProperty != null)
                         {
-                            yield return _text.GetValue(sourceValue, null) as string;
+                            yield return textProperty.GetValue(sourceValue, null) as string;
                             yield break;
                         }
                         MethodInfo getText = elementType.GetMethod("GetText", Type.EmptyTypes);
@@ -1760,7 +1759,7 @@ namespace DradaVia.VisualAssist
 
             if (element is string)
             {
-                foreach (var line in HyphenatedLines(element as string))
+                foreach (var line in ReadLines(element as string))
                 {
                     yield return new ElementInfo(parentInfo, line, element);
                 }
@@ -1782,10 +1781,10 @@ namespace DradaVia.VisualAssist
                         yield return new ElementInfo(parentInfo, element);
                         yield break;
                     }
-                    ClassifiedTextRun ClassifiedTextRun;
-                    if (TryGetClassifiedRun(element, out ClassifiedTextRun))
+                    ClassifiedTextRun classifiedTextRun;
+                    if (TryGetClassifiedRun(element, out classifiedTextRun))
                     {
-                        yield return new ElementInfo(parentInfo, element, ClassifiedTextRun.Style.ToString(), ClassifiedTextRun.Text, ClassifiedTextRun.ClassificationTypeName, ClassifiedTextRun.NavigationAction != null);
+                        yield return new ElementInfo(parentInfo, element, classifiedTextRun.Style.ToString(), classifiedTextRun.Text, classifiedTextRun.ClassificationTypeName, classifiedTextRun.NavigationAction != null);
                         yield break;
                     }
                     ClassifiedTextElement classifiedTextElement;
@@ -1826,10 +1825,10 @@ namespace DradaVia.VisualAssist
                     if (String.Equals(result, elementType.ToString()))
                     {
                         result = null;
-                        PropertyInfo _text = elementType.GetProperty("Text");
-                        if (_text != null)
+                        PropertyInfo textProperty = elementType.GetProperty("Text");
+                        if (textProperty != null)
                         {
-                            result = _text.GetValue(element, null) as string;
+                            result = textProperty.GetValue(element, null) as string;
                         }
                         else
                         {
@@ -1842,7 +1841,7 @@ namespace DradaVia.VisualAssist
                     }
                     if (result != null)
                     {
-                        foreach (var line in HyphenatedLines(result))
+                        foreach (var line in ReadLines(result))
                         {
                             // Each line is captured per iteration, so every part keeps its own
                             // line.
@@ -1863,14 +1862,14 @@ namespace DradaVia.VisualAssist
         /// </summary>
         internal static IEnumerable<ElementInfo> GetElementInfos(Object element, ElementTypes typeFlags = ElementTypes.AllMask)
         {
-            return GetElementInfoV2(element, typeFlags, null);
+            return GetElementInfos(element, typeFlags, null);
         }
         /// <summary>
         /// The source itself is yielded if it matches. Its children, or a container's elements, are
         /// visited in order. Non-adornment children are yielded without recursing into them. Runs
         /// are expanded only when the source is not enumerable and not a container.
         /// </summary>
-        private static IEnumerable<ElementInfo> GetElementInfoV2(Object source, ElementTypes typeFlags, ElementInfo sourceParent)
+        private static IEnumerable<ElementInfo> GetElementInfos(Object source, ElementTypes typeFlags, ElementInfo sourceParent)
         {
             if (source == null)
                 yield break;
@@ -1919,7 +1918,7 @@ namespace DradaVia.VisualAssist
                     {
                         // For an enumerable source, parent is null here, so adornment children
                         // recursed from a plain collection become roots.
-                        foreach (var e in GetElementInfoV2(child, typeFlags, parent))
+                        foreach (var e in GetElementInfos(child, typeFlags, parent))
                         {
                             yield return e;
                         }
@@ -1948,7 +1947,7 @@ namespace DradaVia.VisualAssist
         #region Private                                                                  Methods
 
         // Determines whether a line of text counts as a comment line.
-        private static bool HyphenatedLinesPass(String line, ref LineCountFilter filter)
+        private static bool IsCommentLine(String line, ref LineCountFilter filter)
         {
             if (String.IsNullOrWhiteSpace(line))
                 return false;
@@ -1969,9 +1968,9 @@ namespace DradaVia.VisualAssist
         private static int CountCommentFallback(string text, ref LineCountFilter filter)
         {
             int lineCount = 0; // Number of comment lines found
-            foreach (var lineText in HyphenatedLines(text))
+            foreach (var lineText in ReadLines(text))
             {
-                if (HyphenatedLinesPass(lineText, ref filter))
+                if (IsCommentLine(lineText, ref filter))
                     ++lineCount;
             }
 
@@ -2007,7 +2006,7 @@ namespace DradaVia.VisualAssist
             }
         }
 
-        private static IEnumerable<string> HyphenatedLines(string text)
+        private static IEnumerable<string> ReadLines(string text)
         {
             // ReadLine splits on \r, \n or \r\n, and a trailing line break gives no extra empty
             // line.
