@@ -245,16 +245,16 @@ namespace DradaVia.VisualAssist.Classification
             // This may behoove me to find a better way to perform the iteration but things will do fine for now
             // It is possible that tags that overlap are added/removed during iteration that could hinder performance
             // However, since we are iterating over a copy, at least the program is not liable to crash
-            IList<TrackingTagSpan<T>> ctr;
+            IList<TrackingTagSpan<T>> tagSpansCopy;
 
             lock (_lockable)
             {
                 // The list is copied under the lock so the lazy iteration below never holds the
                 // lock across yield returns.
-                ctr = new List<TrackingTagSpan<T>>(_tagSpans);
+                tagSpansCopy = new List<TrackingTagSpan<T>>(_tagSpans);
             }
 
-            foreach (var tag_span in ctr)
+            foreach (var tag_span in tagSpansCopy)
             {
                 var ss = tag_span.Span.GetSpan(span.Snapshot);
 
@@ -369,18 +369,18 @@ namespace DradaVia.VisualAssist.Classification
             // This may behoove me to find a better way to perform the iteration but things will do fine for now
             // It is possible that tags that overlap are added/removed during iteration that could hinder performance
             // However, since we are iterating over a copy, at least the program is not liable to crash
-            IList<TrackingTagSpan<T>> ctr;
+            IList<TrackingTagSpan<T>> tagSpansCopy;
 
             lock (this._lockable)
             {
-                ctr = new List<TrackingTagSpan<T>>(this._tagSpans);
+                tagSpansCopy = new List<TrackingTagSpan<T>>(this._tagSpans);
             }
 
             // This span runs from 0 to the end of the last requested span and is used only to pick
             // the snapshot.
             SnapshotSpan entire = new SnapshotSpan(spans[0].Snapshot, 0, spans[spans.Count - 1].End.Position);
 
-            foreach (var tag_span in ctr)
+            foreach (var tag_span in tagSpansCopy)
             {
                 var ss = tag_span.Span.GetSpan(entire.Snapshot);
 
